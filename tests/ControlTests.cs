@@ -17,13 +17,15 @@ public class ControlTests
         typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
     }
     static MouseEventArgs Left { get { return new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0); } }
-    static Bitmap Paint(Control c)
+    // Paints the control as it stands and reads one pixel.
+    static int Pixel(Control c, int x, int y)
     {
-        Bitmap b = new Bitmap(c.Width, c.Height);
-        c.DrawToBitmap(b, new Rectangle(0, 0, c.Width, c.Height));
-        return b;
+        using (Bitmap b = new Bitmap(c.Width, c.Height))
+        {
+            c.DrawToBitmap(b, new Rectangle(0, 0, c.Width, c.Height));
+            return b.GetPixel(x, y).ToArgb();
+        }
     }
-    static int Pixel(Control c, int x, int y) { using (Bitmap b = Paint(c)) return b.GetPixel(x, y).ToArgb(); }
 
     [Fact]
     public void CardClickFlipsCheckedBeforeToggledAndDrawsTheAccentBar()
