@@ -310,7 +310,7 @@ class FlatBtn : Button
                 // darkened slightly instead.
                 Color c1 = hover ? ControlPaint.Light(Fill, 0.15f) : Fill;
                 Color c2 = hover ? Fill : ControlPaint.Dark(Fill, 0.05f);
-                using (LinearGradientBrush b = new LinearGradientBrush(System.Drawing.Rectangle.Round(R), c1, c2, 90f)) g.FillPath(b, p);
+                using (LinearGradientBrush b = new LinearGradientBrush(Rectangle.Round(R), c1, c2, 90f)) g.FillPath(b, p);
                 // Text on a solid button uses the background colour, so it stays readable on any
                 // Fill.
                 using (SolidBrush b = new SolidBrush(Theme.Bg)) DrawText(g, b);
