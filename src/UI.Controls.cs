@@ -152,7 +152,7 @@ class SwatchBtn : Button
         SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
         // Every sibling swatch is repainted after pick, so the previously ringed one re-tests
         // against Theme.Accent and drops its ring.
-        Click += delegate { pick(Col); if (Parent != null) foreach (Control c2 in Parent.Controls) c2.Invalidate(); };
+        Click += delegate { pick(Col); if (Parent != null) foreach (Control sibling in Parent.Controls) sibling.Invalidate(); };
     }
     protected override void OnPaint(PaintEventArgs e)
     {
@@ -199,7 +199,7 @@ class Hero : Panel
                 g.DrawString(title, tf, b, 70, 14);
         }
         using (SolidBrush b = new SolidBrush(Theme.Muted))
-        using (Font f4 = new Font("Segoe UI", 10f)) g.DrawString(m.Desc, f4, b, 72, 48);
+        using (Font f = new Font("Segoe UI", 10f)) g.DrawString(m.Desc, f, b, 72, 48);
 
         float y = 14;
         y = Pill(g, Count + " tweaks", m.Col, y);
